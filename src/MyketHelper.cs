@@ -28,6 +28,7 @@ public class MyketHelper : MonoBehaviour
     {
         MyketIAB.init(KEY);
         IABEventManager.purchaseSucceededEvent += PurchaseSucceded;
+        IABEventManager.purchaseFailedEvent += PurchaseFailed;
         IABEventManager.billingSupportedEvent += OnInitSuccess;
         IABEventManager.billingNotSupportedEvent += OnInitFailed;
         IABEventManager.queryInventorySucceededEvent += OnQueryInventoryFinished;
@@ -36,6 +37,7 @@ public class MyketHelper : MonoBehaviour
     void OnInitSuccess()
     {
         Debug.Log("init successful");
+        MyketIAB.queryInventory(skus);
     }
 
     void OnInitFailed(string error)

@@ -130,12 +130,13 @@ public class TaplighHelper : MonoBehaviour
     public void VerifyToken()
     {
         Reward.OnTokenVerifyFinishedListener = OnVerifyListener;
-        // The verification outcome goes to OnVerifyListener, which does nothing with it.
+        // The verification outcome goes to OnVerifyListener, which logs it.
         Reward.VerifyToken(_token);
     }
 
     public void GetTaplighVersion()
     {
+        Debug.Log("Tapligh Version : " + Reward.GetTaplighVersion());
     }
     #endregion
 
@@ -317,6 +318,7 @@ public class TaplighHelper : MonoBehaviour
     #region  IAP
     private void OnVerifyListener(TokenResult tokenResult)
     {
+        Debug.Log("Token Verify Result : " + tokenResult);
     }
     #endregion
     /// <summary>
