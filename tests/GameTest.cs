@@ -36,6 +36,17 @@ public abstract class GameTest
         return output.ToString();
     }
 
+    // From the Menu through each scene's own button to the named scene.
+    protected void GoTo(string scene)
+    {
+        var steps = new[] { ("SelectCar", "Menu.StartGame"), ("Carwash", "SelectCar.StartCarwash"), ("Safkari", "Carwash.NextLevel"), ("Roghan", "Safkari.NextLevel"), ("Drive", "Roghan.NextLevel") };
+        foreach (var (name, button) in steps.TakeWhile(s => Player.Scene != scene))
+        {
+            Play("call " + button, "wait 0.1");
+            Assert.Equal(name, Player.Scene);
+        }
+    }
+
     protected static T Find<T>() => Player.Find<T>();
 
     protected static GameObject Obj(string name) => Player.Objects.First(o => o.name == name);
