@@ -1,3 +1,4 @@
+using MyketPlugin;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,6 +11,7 @@ public class BuyCoin : MonoBehaviour
     void OnEnable()
     {
         MyketHelper.onPurchaseFinishedSuccessfully += CoinPackBought;
+        MyketIAB.queryInventory(MyketHelper.Instance.skus);
     }
 
 

@@ -37,7 +37,6 @@ public class MyketHelper : MonoBehaviour
     void OnInitSuccess()
     {
         Debug.Log("init successful");
-        MyketIAB.queryInventory(skus);
     }
 
     void OnInitFailed(string error)

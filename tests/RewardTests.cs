@@ -108,8 +108,18 @@ public class RewardTests : GameTest
         Play("call CoinPanel.BuyCoinPanelShow", "call BuyCoin.Pack3", "wait 0.1", "call BuyCoin.Pack1", "wait 0.1");
         Assert.Equal(3500, Coins);
         Restart();
+        GoTo("SelectCar");
+        Assert.DoesNotContain("coins", Play("call CoinPanel.BuyCoinPanelShow", "wait 0.1"));
         Assert.Equal(3500, Coins);
-        Assert.DoesNotContain("coins", Play("wait 1"));
+
+        // The game starts again before the consume is answered: the pack stays in the inventory.
+        Play("call BuyCoin.Pack2");
+        Restart();
+        GoTo("SelectCar");
+        Play("call CoinPanel.BuyCoinPanelShow", "wait 0.1");
+        Assert.Equal(3500 + 1200 + 1200, Coins);
+        Play("call BuyCoin.Close", "call CoinPanel.BuyCoinPanelShow", "wait 0.1");
+        Assert.Equal(5900, Coins);
     }
 
     [Fact]
