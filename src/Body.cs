@@ -47,7 +47,7 @@ public class Body : MonoBehaviour
 
     void DestroyEnemy()
     {
-        Destroy(this);
+        Destroy(gameObject);
     }
 
 

@@ -67,7 +67,7 @@ public class Carwash : MonoBehaviour
         hoseProgress.OnProgress += HoseProgress_OnProgress;
 
         car = Profile.Instance.Car.ToString();
-        CarSprite.sprite = Resources.Load<Sprite>("Cars\\" + car + "\\Car");
+        CarSprite.sprite = Resources.Load<Sprite>("Cars/" + car + "/Car");
         scratcherDust1.StartLayer(car, "Dust1");
         scratcherDust2.StartLayer(car, "Dust2");
         scratcherBubble.StartLayer(car, "Bubble");

@@ -87,6 +87,7 @@ public class CoinPanel : MonoBehaviour
             counter = _coin;
         }
         AddCoin(addedCoin);
+        txtCoin.text = (coin - counter).ToString();
     }
 
     public void AddCoinAnimation()

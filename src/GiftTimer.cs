@@ -195,7 +195,7 @@ public class GiftTimer : MonoBehaviour
     {
         if (!PlayerPrefs.HasKey("RG1"))
         {
-            PlayerPrefs.SetString("RG1", Hashing.Encrypt("0",true));
+            PlayerPrefs.SetString("RG1", Hashing.Encrypt("1",true));
         }
         else
         {
@@ -210,7 +210,7 @@ public class GiftTimer : MonoBehaviour
         var time = "0";
         if (!PlayerPrefs.HasKey("RG1"))
         {
-            time = "1";
+            time = "0";
         }
         else
         {

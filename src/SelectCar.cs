@@ -250,8 +250,8 @@ public class SelectCar : MonoBehaviour
 
         // Sprites are loaded by car number from Resources, so every car from 1 to 15 needs a Car
         // sprite in a folder named after its number and a matching Brand sprite.
-        car.sprite = Resources.Load<Sprite>("Cars\\" + currentCar.ToString() + "\\Car");
-        brand.sprite = Resources.Load<Sprite>("Brand\\Brand" + currentCar.ToString());
+        car.sprite = Resources.Load<Sprite>("Cars/" + currentCar.ToString() + "/Car");
+        brand.sprite = Resources.Load<Sprite>("Brand/Brand" + currentCar.ToString());
     }
 
     public void PreviouseCarButton()

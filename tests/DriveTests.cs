@@ -71,6 +71,8 @@ public class DriveTests : GameTest
         Play("call Drive.ForwardMoveSet false", "call Drive.Beep", "wait 0.5");
         Assert.Equal(2, Coins);
         Assert.True(person.transform.position.y > -0.15f);
+        Play("wait 5");
+        Assert.DoesNotContain(person, Player.Objects);
         Play("call Drive.ForwardMoveSet true", "wait 3");
         Assert.False(Shown("RewardPanel"));
         DriveUntil(() => Shown("RewardPanel"));

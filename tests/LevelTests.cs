@@ -16,6 +16,7 @@ public class LevelTests : GameTest
     public void CarwashToolsCleanTheLayersThenTheNextButtonOpensSafkari()
     {
         GoTo("Carwash");
+        Assert.NotNull(Find<Carwash>().CarSprite.sprite);
         float hose = 0, bubbles = 0;
         Find<Carwash>().hoseProgress.OnProgress += p => hose = p;
         Find<Carwash>().scotchProgress.OnProgress += p => bubbles = p;

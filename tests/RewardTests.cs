@@ -130,6 +130,8 @@ public class RewardTests : GameTest
         Play("call SelectCar.NextCarButton");
         Assert.True(Shown("Lock"));
         Assert.Equal("1500", Text("txtPrice"));
+        Assert.NotNull(Find<SelectCar>().car.sprite);
+        Assert.NotNull(Find<SelectCar>().brand.sprite);
         Play("call SelectCar.NextCarButton");
         Assert.True(Shown("VideoButton"));
         Assert.False(Shown("BuyButton"));

@@ -18,7 +18,7 @@ public class ScratchCardManager : MonoBehaviour
 
     public void StartLayer(string car, string layer)
     {
-        GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Cars\\" + car + "\\" + layer);
+        GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Cars/" + car + "/" + layer);
         ResetScratchCard();
     }
 
