@@ -203,7 +203,7 @@ public class Carwash : MonoBehaviour
         if (doHose)
         {
             SpriteRenderer spriteRenderer;
-            spriteRenderer = mouseObj.GetComponentInChildren<SpriteRenderer>().GetComponent<SpriteRenderer>();
+            spriteRenderer = mouseObj.GetComponentInChildren<SpriteRenderer>();
             height = spriteRenderer.sprite.rect.height / spriteRenderer.sprite.bounds.size.y;
             width = spriteRenderer.sprite.rect.width / spriteRenderer.sprite.bounds.size.x;
         }

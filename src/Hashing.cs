@@ -29,8 +29,7 @@ public class Hashing
         ICryptoTransform cTransform = tdes.CreateDecryptor();
         byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
         tdes.Clear();
-        var decriptedString = UTF8Encoding.UTF8.GetString(resultArray);
-        return decriptedString;
+        return UTF8Encoding.UTF8.GetString(resultArray);
     }
 
     public static string Encrypt(string toEncrypt, bool useHashing)
@@ -57,8 +56,7 @@ public class Hashing
         ICryptoTransform cTransform = tdes.CreateEncryptor();
         byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
         tdes.Clear();
-        var encryptedString = Convert.ToBase64String(resultArray, 0, resultArray.Length);
-        return encryptedString;
+        return Convert.ToBase64String(resultArray, 0, resultArray.Length);
 
     }
 }

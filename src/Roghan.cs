@@ -249,7 +249,7 @@ public class Roghan : MonoBehaviour
             return;
         }
 
-        SpriteRenderer sprite = mouseObj.GetComponentInChildren<SpriteRenderer>().GetComponent<SpriteRenderer>();
+        SpriteRenderer sprite = mouseObj.GetComponentInChildren<SpriteRenderer>();
 
         float y = 0.0f;
         float x = 0.0f;

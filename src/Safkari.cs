@@ -164,7 +164,7 @@ public class Safkari : MonoBehaviour
         alpha = sprite.color.a;
         if (alpha <= 0.0f)
         {
-            ObjectStatus objS = (sprite.GetComponent<ObjectStatus>());
+            ObjectStatus objS = sprite.GetComponent<ObjectStatus>();
             objS.ShowArrow = false;
             objS.IsCompeleted = true;
             objS
@@ -249,7 +249,7 @@ public class Safkari : MonoBehaviour
         float y = 0.0f;
         float x = 0.0f;
 
-        SpriteRenderer sprite = mouseObj.GetComponentInChildren<SpriteRenderer>().GetComponent<SpriteRenderer>();
+        SpriteRenderer sprite = mouseObj.GetComponentInChildren<SpriteRenderer>();
 
         if (doHammer || doWelding)
         {

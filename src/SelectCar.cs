@@ -168,7 +168,7 @@ public class SelectCar : MonoBehaviour
                             btnVideo.gameObject.SetActive(true);
                             txtVideo.text = result.ToString();
                         }
-                        return int.Parse(str);
+                        return result;
 
                     }
                     else
@@ -191,7 +191,7 @@ public class SelectCar : MonoBehaviour
                             btnVideo.gameObject.SetActive(true);
                             txtVideo.text = result.ToString();
                         }
-                        return int.Parse(str);
+                        return result;
                     }
                     else
                     {
