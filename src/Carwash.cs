@@ -261,7 +261,7 @@ public class Carwash : MonoBehaviour
         }
     }
 
-    private void Disabletools()
+    private void DisableTools()
     {
         doBrush = false;
         doHose = false;
@@ -281,7 +281,7 @@ public class Carwash : MonoBehaviour
 
     public void Water()
     {
-        Disabletools();
+        DisableTools();
         arrowHose.SetActive(true);
         SetMouseIcon(objHoseMouse);
         doHose = true;
@@ -290,7 +290,7 @@ public class Carwash : MonoBehaviour
 
     public void Bubble()
     {
-        Disabletools();
+        DisableTools();
         arrowScotch.SetActive(true);
         SetMouseIcon(objScotchMouse);
         doScotch = true;
@@ -298,7 +298,7 @@ public class Carwash : MonoBehaviour
 
     public void Tire()
     {
-        Disabletools();
+        DisableTools();
         arrowBrush.SetActive(true);
         SetMouseIcon(objBrushMouse);
         doBrush = true;
@@ -306,7 +306,7 @@ public class Carwash : MonoBehaviour
 
     public void Glass()
     {
-        Disabletools();
+        DisableTools();
         arrowNapkin.SetActive(true);
         SetMouseIcon(objNapkinMouse);
         doNapkin = true;

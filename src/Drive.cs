@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class Drive : MonoBehaviour
 {
     public CoinPanel coinPanel;
-    List<Body> lstBosies = new List<Body>();
+    List<Body> lstBodies = new List<Body>();
 
     public GameObject[] arrCars;
     public Text txtLevelCoin;
@@ -24,7 +24,7 @@ public class Drive : MonoBehaviour
     int life = 3;
     Vector3 carLastPosition;
     Vector3 carFirstPosition;
-    Vector3 firstEnemyPosition;
+    Vector3 lastEnemyPosition;
 
     float timer = 0f;
     int levelCoin;
@@ -48,7 +48,7 @@ public class Drive : MonoBehaviour
         arrCars[indx].SetActive(true);
         wheel = arrCars[indx].GetComponentInChildren<WheelJointCarMovement>();
         carBody = wheel.gameObject;
-        firstEnemyPosition = carBody.transform.position;
+        lastEnemyPosition = carBody.transform.position;
 
     }
 
@@ -57,7 +57,7 @@ public class Drive : MonoBehaviour
     {
         if (firstEnemy)
         {
-            firstEnemyPosition = carBody.transform.position;
+            lastEnemyPosition = carBody.transform.position;
         }
         if (carLastPosition.x >= carFirstPosition.x)
         {
@@ -66,7 +66,7 @@ public class Drive : MonoBehaviour
             if (timer >= 1.0f)
             {
                 timer = 0;
-                if (lstBosies.Count < 50)
+                if (lstBodies.Count < 50)
                 {
                     Invoke(nameof(CloneBody), 1);
                 }
@@ -109,33 +109,33 @@ public class Drive : MonoBehaviour
         switch (num)
         {
             case 1:
-                clone = Instantiate(Body1, new Vector3(firstEnemyPosition.x + dis, carBody.transform.position.y, carBody.transform.position.z), Quaternion.identity);
+                clone = Instantiate(Body1, new Vector3(lastEnemyPosition.x + dis, carBody.transform.position.y, carBody.transform.position.z), Quaternion.identity);
                 clone.Sex = 1;
                 break;
             case 2:
-                clone = Instantiate(Body2, new Vector3(firstEnemyPosition.x + dis, carBody.transform.position.y, carBody.transform.position.z), Quaternion.identity);
+                clone = Instantiate(Body2, new Vector3(lastEnemyPosition.x + dis, carBody.transform.position.y, carBody.transform.position.z), Quaternion.identity);
                 clone.Sex = 1;
                 break;
             case 3:
-                clone = Instantiate(Body3, new Vector3(firstEnemyPosition.x + dis, carBody.transform.position.y, carBody.transform.position.z), Quaternion.identity);
+                clone = Instantiate(Body3, new Vector3(lastEnemyPosition.x + dis, carBody.transform.position.y, carBody.transform.position.z), Quaternion.identity);
                 clone.Sex = 1;
                 break;
             case 4:
-                clone = Instantiate(Body4, new Vector3(firstEnemyPosition.x + dis, carBody.transform.position.y, carBody.transform.position.z), Quaternion.identity);
+                clone = Instantiate(Body4, new Vector3(lastEnemyPosition.x + dis, carBody.transform.position.y, carBody.transform.position.z), Quaternion.identity);
                 clone.Sex = 1;
                 break;
             case 5:
-                clone = Instantiate(Body5, new Vector3(firstEnemyPosition.x + dis, carBody.transform.position.y, carBody.transform.position.z), Quaternion.identity);
+                clone = Instantiate(Body5, new Vector3(lastEnemyPosition.x + dis, carBody.transform.position.y, carBody.transform.position.z), Quaternion.identity);
                 clone.Sex = 2;
                 break;
 
         }
 
         firstEnemy = false;
-        firstEnemyPosition = clone.transform.position;
+        lastEnemyPosition = clone.transform.position;
         clone.gameObject.SetActive(true);
 
-        lstBosies.Add(clone);
+        lstBodies.Add(clone);
 
         clone.TriggerEnter((result) =>
         {
@@ -151,8 +151,8 @@ public class Drive : MonoBehaviour
             else
             {
                 arrLifeAnimator[life].SetInteger("Status", 1);
-                lstBosies[0].gameObject.SetActive(false);
-                lstBosies.RemoveAt(0);
+                lstBodies[0].gameObject.SetActive(false);
+                lstBodies.RemoveAt(0);
             }
         });
     }
@@ -174,10 +174,10 @@ public class Drive : MonoBehaviour
     public void Beep()
     {
         audioBeep.Play();
-        if (lstBosies.Count > 0 && lstBosies[0].transform.position.x - carBody.transform.position.x < 20)
+        if (lstBodies.Count > 0 && lstBodies[0].transform.position.x - carBody.transform.position.x < 20)
         {
-            lstBosies[0].GoOut();
-            lstBosies.RemoveAt(0);
+            lstBodies[0].GoOut();
+            lstBodies.RemoveAt(0);
             levelCoin += 2;
             coinPanel.AddCoin(2);
             coinPanel.AddCoinAnimation();

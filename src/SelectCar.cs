@@ -111,7 +111,7 @@ public class SelectCar : MonoBehaviour
         }
         // Saving after the unlock means a later start reads 0, and GetCarVideoCount then leaves
         // the video button hidden for this car.
-        SetCharacterVideoCount(3, car3VideoCounter);
+        SetCarVideoCount(3, car3VideoCounter);
 
 
     }
@@ -126,16 +126,16 @@ public class SelectCar : MonoBehaviour
             CarUnlock(6);
             LoadCar(6);
         }
-        SetCharacterVideoCount(6, car6VideoCounter);
+        SetCarVideoCount(6, car6VideoCounter);
 
 
     }
     /// <summary>
     /// Only cars 3 and 6 have a saved video count; any other number writes nothing.
     /// </summary>
-    void SetCharacterVideoCount(int name, int value)
+    void SetCarVideoCount(int car, int value)
     {
-        switch (name)
+        switch (car)
         {
             case 3:
                 PlayerPrefs.SetString("hk3", Hashing.Encrypt(value.ToString(), true));
@@ -324,12 +324,12 @@ public class SelectCar : MonoBehaviour
     /// </summary>
     bool CheckCarStatus(int index)
     {
-        string result = string.Format("tmpc{0}",index);
+        string key = string.Format("tmpc{0}",index);
         string val = string.Format("int{0}", index);
 
-        if (PlayerPrefs.HasKey(result))
+        if (PlayerPrefs.HasKey(key))
         {
-            if (PlayerPrefs.GetString(result) == val)
+            if (PlayerPrefs.GetString(key) == val)
             {
                 this.isCarLock = false;
                 return true;
